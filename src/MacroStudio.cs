@@ -19,6 +19,7 @@ namespace MacroSystem
     {
         bool recording = false;
         MacroRecorder recorder;
+        Brush defaultColor = new SolidColorBrush(Color.FromRgb(0,0,0));
 
         public ObservableCollection<MacroCommand> CommandList
         {
@@ -33,6 +34,8 @@ namespace MacroSystem
 
         public MacroStudio()
         {
+            // Each window gets its own list; the property's default would be shared by all of them.
+            CommandList = new ObservableCollection<MacroCommand>();
             InitializeComponent();
 
             Background = SystemParameters.WindowGlassBrush;
@@ -68,7 +71,6 @@ namespace MacroSystem
 
         private void BNmacroRecord_Click(object sender, RoutedEventArgs e)
         {
-            Brush defaultColor = new SolidColorBrush(Color.FromRgb(0,0,0));
             if (!recording)
             {
                 defaultColor = BNmacroRecord.Foreground;
