@@ -111,10 +111,9 @@ namespace MacroSystem
             MacroTransmitter.SendMacro(CommandList.ToList());
         }
 
-        private void BNmacroRecord_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        private void BNmacroRecord_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Toggles the settings popup. The XAML wires this to MouseRightButtonUp, so it fires
-            // on release despite the handler's name.
+            // Toggles the settings popup.
             PUmacroRecordSettings.IsOpen = !PUmacroRecordSettings.IsOpen;
         }
 

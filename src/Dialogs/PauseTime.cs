@@ -24,14 +24,14 @@ namespace MacroSystem.Dialogs
         }
 
 
-        private void textBoxValue_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        private void TBtime_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Only digits reach the box, so its text is an unsigned whole number of milliseconds,
             // or empty.
             e.Handled = !TextBoxTextAllowed(e.Text);
         }
 
-        private void textBoxValue_Pasting(object sender, DataObjectPastingEventArgs e)
+        private void TBtime_Pasting(object sender, DataObjectPastingEventArgs e)
         {
             // A paste with no string content is always cancelled.
             if (e.DataObject.GetDataPresent(typeof(String)))
@@ -51,7 +51,7 @@ namespace MacroSystem.Dialogs
         }
 
 
-        private void TBscancode_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void TBtime_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             // Space does not arrive through PreviewTextInput, so the digit filter would miss it
             // and it has to be blocked here.
