@@ -45,7 +45,7 @@ namespace MacroSystem
         /// Shared by several buttons in the XAML, but it always adds a plain Keypress, whatever the
         /// button's caption.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void KeypressClick(object sender, RoutedEventArgs e)
         {
             Keypress key = new Keypress();
             key.Configure();
