@@ -14,7 +14,7 @@ namespace MacroSystem.Dialogs
         /// <summary>
         /// System.Timers.Timer raises Elapsed on a pool thread, not on the UI thread.
         /// </summary>
-        System.Timers.Timer t;
+        System.Timers.Timer timer;
         public int x;
         public int y;
 
@@ -22,12 +22,12 @@ namespace MacroSystem.Dialogs
         {
             InitializeComponent();
 
-            t = new System.Timers.Timer();
-            t.AutoReset = true;
-            t.Elapsed += new ElapsedEventHandler(mouseGetPos);
+            timer = new System.Timers.Timer();
+            timer.AutoReset = true;
+            timer.Elapsed += new ElapsedEventHandler(mouseGetPos);
             // 100 ms gives about ten position updates per second.
-            t.Interval = 100;
-            t.Start();
+            timer.Interval = 100;
+            timer.Start();
         }
 
         private void mouseGetPos(object sender, ElapsedEventArgs e)
@@ -52,13 +52,13 @@ namespace MacroSystem.Dialogs
         {
             // Stopping here also covers Cancel and the close box, so no callback touches the
             // window after it closes.
-            t.Stop();
+            timer.Stop();
         }
 
         private void BNok_Click(object sender, RoutedEventArgs e)
         {
             // Stops first so that x and y keep the last shown position when the caller reads them.
-            t.Stop();
+            timer.Stop();
             this.DialogResult = true;
             this.Close();
         }

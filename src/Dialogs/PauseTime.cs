@@ -42,11 +42,11 @@ namespace MacroSystem.Dialogs
             else e.CancelCommand();
         }
 
-        private bool TextBoxTextAllowed(String Text2)
+        private bool TextBoxTextAllowed(String text)
         {
             // Control characters pass so editing keys such as Backspace still work. An empty
             // string passes, because TrueForAll is true for no elements.
-            return Array.TrueForAll<Char>(Text2.ToCharArray(),
+            return Array.TrueForAll<Char>(text.ToCharArray(),
                 delegate(Char c) { return Char.IsDigit(c) || Char.IsControl(c); });
         }
 
