@@ -19,7 +19,7 @@ namespace MacroSystem
     {
         bool recording = false;
         MacroRecorder recorder;
-        Brush defaultColor = new SolidColorBrush(Color.FromRgb(0,0,0));
+        Brush defaultColor = new SolidColorBrush(Colors.Black);
 
         public ObservableCollection<MacroCommand> CommandList
         {
@@ -74,7 +74,7 @@ namespace MacroSystem
             if (!recording)
             {
                 defaultColor = BNmacroRecord.Foreground;
-                BNmacroRecord.Foreground = new SolidColorBrush(Color.FromRgb(255, 0, 0));
+                BNmacroRecord.Foreground = new SolidColorBrush(Colors.Red);
                 TBrecordButtonText.Text = "Stop";
                 recording = true;
                 recorder = new MacroRecorder();
